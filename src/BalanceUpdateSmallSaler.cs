@@ -1,0 +1,26 @@
+using System;
+using System.Globalization;
+
+/// <summary>
+/// Server push of the current balance and bonus.
+/// </summary>
+public class BalanceUpdateSmallSaler : GlobalNetWorkClass
+{
+    public Double Balance;
+    public Double Bonus;
+
+    public override void Exeute()
+    {
+
+        // Both values use a space as group separator, e.g. 1500 becomes "1 500.00 DZD".
+        NumberFormatInfo nfi = new NumberFormatInfo();
+        nfi.NumberGroupSeparator = " ";            // To display as 1 000 000
+        String myVal = this.Balance.ToString("n", nfi);
+        
+        NumberFormatInfo nfi1 = new NumberFormatInfo();
+        nfi1.NumberGroupSeparator = " ";            // To display as 1 000 000
+        String myVal1 = Bonus.ToString("n", nfi1);
+        UniversalScript.DisplayBalance(myVal+" DZD",myVal1+ " DZD");
+        
+         }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Yes is 0 and No is 1, the reverse of a bool cast to int.
+/// </summary>
+public enum IsTrue
+{
+
+    Yes = 0,
+    No = 1
+}

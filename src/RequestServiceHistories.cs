@@ -1,0 +1,16 @@
+using Assets.Scripts.Operations;
+
+/// <summary>
+/// Request only; no effect on receipt.
+/// </summary>
+public class RequestServiceHistories : GlobalNetWorkClass
+{
+    public SessionInfo SessionInfo;
+
+
+
+    public override void Exeute()
+    {
+        
+    }
+}
