@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Server accepts a resumed session.
 /// </summary>
-class ConnectedResponse : GlobalNetWorkClass
+public class ConnectedResponse : GlobalNetWorkClass
 {
     public override void Exeute()
     {

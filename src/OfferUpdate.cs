@@ -42,7 +42,7 @@ public class OfferUpdate : GlobalNetWorkClass
                     Debug.Log(p.Name+" added to SERVICE");
                 }
 
-                if (p.GoodOrService == GoodOrService.Good)
+                if (p.GoodOrService == GoodOrService.Goods)
                 {
                     UniversalScript.GoodProducts.Add(p);
                     Debug.Log(p.Name + " added to GOODS");

@@ -602,7 +602,7 @@ public class UniversalScript : MonoBehaviour
 				newItem.transform.SetParent(panalhistory.transform, false);
 				newItem.GetComponent<FlexyHostoryScripte>().ApplyInfo(repo);
 			}
-			else if (repo.status == ReportStatusTool.InProgress)
+			else if (repo.status == ReportStatusTool.Added)
 			{
 				var newItem = Instantiate(panelHistoryAdded);
 				newItem.transform.SetParent(panalhistory.transform, false);
@@ -680,8 +680,10 @@ public class UniversalScript : MonoBehaviour
 	{
 		if (chosenOffer != null)
 		{
-			// This writes the offer amount, not a phone number, into the client number field.
-			ClientNumberInputField.text = chosenOffer.amount.ToString();
+			// The number's change handler clears chosenOffer, so the offer is kept across it.
+			var offer = chosenOffer;
+			ClientNumberInputField.text = offer.targetNumber;
+			chosenOffer = offer;
 			if (chosenOffer.fixedAmount)
 			{
 				AmountInputfield.text = chosenOffer.amount.ToString();

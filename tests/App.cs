@@ -1,0 +1,103 @@
+using System;
+using System.Globalization;
+using System.IO;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+[CollectionDefinition("app")]
+public class AppCollection : ICollectionFixture<App>
+{
+}
+
+/// <summary>
+/// The one started app of a test run, hosted in-process and connected to the server stand-in on a
+/// free loopback port; its data folder (XDG_CONFIG_HOME) is a temporary one.
+/// </summary>
+public class App : IDisposable
+{
+    public static readonly string Folder = Path.Combine(Path.GetTempPath(), "smallsaler-tests-" + Guid.NewGuid().ToString("N"));
+    public readonly StandInServer Server = new StandInServer(0);
+    public readonly Host Host = new Host();
+    public bool LoggedIn;
+
+    public App()
+    {
+        Directory.CreateDirectory(Path.Combine(Folder, "app"));
+        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Folder, "app"));
+        Server.Start();
+        NetWorkScript.ServerIP = "127.0.0.1";
+        NetWorkScript.Port = Server.Port;
+        Assert.True(Until(() => Shows("LoginPanelNS")));
+    }
+
+    public bool Until(Func<bool> condition, double seconds = 10)
+    {
+        var end = DateTime.Now.AddSeconds(seconds);
+        while (!condition())
+        {
+            if (DateTime.Now > end)
+            {
+                return false;
+            }
+            Host.Frame();
+        }
+        return true;
+    }
+
+    /// <summary>
+    /// Runs the host's commands, a frame after each; none may be refused.
+    /// </summary>
+    public void Run(params string[] commands)
+    {
+        foreach (var command in commands)
+        {
+            Assert.Null(Host.Run(command));
+            Host.Frame();
+        }
+    }
+
+    public bool Shows(string name)
+    {
+        return Host.Find(name, true) != null;
+    }
+
+    public string Text(string name)
+    {
+        var gameObject = Host.Find(name, true);
+        return gameObject?.GetComponent<TMP_InputField>()?.text ?? gameObject?.GetComponent<TextMeshProUGUI>()?.text;
+    }
+
+    /// <summary>
+    /// Runs the commands and waits for the message panel to show a text containing the expected one.
+    /// </summary>
+    public void Expect(string message, params string[] commands)
+    {
+        Run("click DisactivateThisPanelNS MessagePanelNS");
+        Run(commands);
+        Assert.True(Until(() => Text("MessageTextNS")?.Contains(message) == true), "message: " + Text("MessageTextNS"));
+    }
+
+    public double Balance => double.Parse(Text("BalanceTextNS").Replace(" DZD", string.Empty).Replace(" ", string.Empty), CultureInfo.InvariantCulture);
+
+    public void Login()
+    {
+        if (!LoggedIn)
+        {
+            Run("click ActivateThisPanelOnlyNS LoginPanelNS", "type PhoneNumberLogin 0550000000", "type PasswordLogin 1234", "click LoginRequest");
+            Assert.True(Until(() => Text("ClientIDNS") == "ID - 1" && UniversalScript.djezzyStaticOffers != null));
+            LoggedIn = true;
+        }
+        Run("click DisactivateThisPanelNS MessagePanelNS", "click ActivateThisPanelOnlyNS DashboardPanelNS");
+    }
+
+    public void Dispose()
+    {
+        NetWorkScript.KeepConnectionAlive = false;
+        UniversalScript.AutoResetEvent1.Set();
+        NetWorkScript._socket?.Close();
+        Server.Stop();
+    }
+}
