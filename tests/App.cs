@@ -66,7 +66,7 @@ public class App : IDisposable
 
     public string Text(string name)
     {
-        var gameObject = Host.Find(name, true);
+        var gameObject = Host.Find(name, true) ?? Host.Find(name);
         return gameObject?.GetComponent<TMP_InputField>()?.text ?? gameObject?.GetComponent<TextMeshProUGUI>()?.text;
     }
 
@@ -80,7 +80,27 @@ public class App : IDisposable
         Assert.True(Until(() => Text("MessageTextNS")?.Contains(message) == true), "message: " + Text("MessageTextNS"));
     }
 
-    public double Balance => double.Parse(Text("BalanceTextNS").Replace(" DZD", string.Empty).Replace(" ", string.Empty), CultureInfo.InvariantCulture);
+    public double Money(string name)
+    {
+        return double.Parse(Text(name).Replace(" DZD", string.Empty).Replace(" ", string.Empty), CultureInfo.InvariantCulture);
+    }
+
+    public double Balance => Money("BalanceTextNS");
+
+    /// <summary>
+    /// Runs frames until what the network has queued is done.
+    /// </summary>
+    public void Settle()
+    {
+        for (var quiet = 0; quiet < 5; quiet++)
+        {
+            Host.Frame();
+            lock (UniversalScript.Qlock)
+            {
+                quiet = UniversalScript.Queue1.Count > 0 ? 0 : quiet;
+            }
+        }
+    }
 
     public void Login()
     {
@@ -90,7 +110,8 @@ public class App : IDisposable
             Assert.True(Until(() => Text("ClientIDNS") == "ID - 1" && UniversalScript.djezzyStaticOffers != null));
             LoggedIn = true;
         }
-        Run("click DisactivateThisPanelNS MessagePanelNS", "click ActivateThisPanelOnlyNS DashboardPanelNS");
+        Run("click DisactivateThisPanelNS MessagePanelNS", "click ActivateThisPanelOnlyNS DashboardPanelNS", "type ClientNumberInputField ");
+        Settle();
     }
 
     public void Dispose()

@@ -43,7 +43,7 @@ public class StandInServer
     public StandInServer(int port)
     {
         Port = port;
-        accounts.Add(new Account { ID = 1, PhoneNumber = "0550000000", FullName = "Reseller One", Password = "1234", Balance = 10000 });
+        accounts.Add(new Account { ID = 1, PhoneNumber = "0550000000", FullName = "Reseller One", Password = "1234", Balance = 100000 });
         sabaqliAdvances["0770000001"] = 100;
         catalogue = new AllOfferHolder
         {
@@ -94,13 +94,13 @@ public class StandInServer
     /// </summary>
     public void Start()
     {
+        listener = new TcpListener(IPAddress.Loopback, Port);
+        listener.Start();
         lock (clients)
         {
             silenced.ForEach(c => c.Close());
             silenced.Clear();
         }
-        listener = new TcpListener(IPAddress.Loopback, Port);
-        listener.Start();
         Port = ((IPEndPoint)listener.LocalEndpoint).Port;
         var listenerNow = listener;
         new Thread(() => Accept(listenerNow)) { IsBackground = true }.Start();
