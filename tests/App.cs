@@ -76,8 +76,9 @@ public class App : IDisposable
     public void Expect(string message, params string[] commands)
     {
         Run("click DisactivateThisPanelNS MessagePanelNS");
+        UniversalScript.MessageText.text = string.Empty;
         Run(commands);
-        Assert.True(Until(() => Text("MessageTextNS")?.Contains(message) == true), "message: " + Text("MessageTextNS"));
+        Assert.True(Until(() => Shows("MessagePanelNS") && Text("MessageTextNS").Contains(message)), "message: " + Text("MessageTextNS"));
     }
 
     public double Money(string name)

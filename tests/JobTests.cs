@@ -205,7 +205,7 @@ public class JobTests
         var id = SignUp();
         app.Login();
         app.Run("click ActivateThisPanelOnlyNS ClientsPanel", "click GetClientList");
-        Assert.True(app.Until(() => Rows("ClientHolderNS").Length >= 1));
+        Assert.True(app.Until(() => Rows("ClientHolderNS").Any(r => r.GetComponent<ClientPrefabScript>().buttonName.text.StartsWith("ID-" + id + "-"))));
 
         app.Run("press ID-" + id + "-");
 
