@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -62,6 +63,14 @@ public class App : IDisposable
     public bool Shows(string name)
     {
         return Host.Find(name, true) != null;
+    }
+
+    /// <summary>
+    /// The objects the code has put under a holder.
+    /// </summary>
+    public GameObject[] Rows(string holder)
+    {
+        return Host.Find(holder).transform.Cast<Transform>().Select(t => t.gameObject).ToArray();
     }
 
     public string Text(string name)

@@ -97,8 +97,7 @@ public class JobTests
 
     private string[] OfferButtons()
     {
-        return app.Host.Find("PanelOfferHolderNS").transform.Cast<Transform>()
-            .Select(t => t.GetComponent<OfferButtonScript>().ButtonName.text).ToArray();
+        return app.Rows("PanelOfferHolderNS").Select(r => r.GetComponent<OfferButtonScript>().ButtonName.text).ToArray();
     }
 
     [Fact]
@@ -175,18 +174,13 @@ public class JobTests
         TopUp("0551000001", 101);
         TopUp("0551000002", 102);
         app.Run("click ActivateThisPanelOnlyNS FlexyHistoryPanel", "click RequestFlexyHistory");
-        Assert.True(app.Until(() => Rows("panalhistoryNS").FirstOrDefault()?.GetComponent<FlexyHostoryScripte>().PhoneNumber.text == "0551000002"));
-        Assert.Equal("0551000001", Rows("panalhistoryNS")[1].GetComponent<FlexyHostoryScripte>().PhoneNumber.text);
+        Assert.True(app.Until(() => app.Rows("panalhistoryNS").FirstOrDefault()?.GetComponent<FlexyHostoryScripte>().PhoneNumber.text == "0551000002"));
+        Assert.Equal("0551000001", app.Rows("panalhistoryNS")[1].GetComponent<FlexyHostoryScripte>().PhoneNumber.text);
 
         app.Run("press 0551000001");
 
         Assert.True(app.Shows("DashboardPanelNS"));
         Assert.Equal("0551000001", app.Text("ClientNumberInputField"));
-    }
-
-    private GameObject[] Rows(string holder)
-    {
-        return app.Host.Find(holder).transform.Cast<Transform>().Select(t => t.gameObject).ToArray();
     }
 
     [Fact]
@@ -195,8 +189,8 @@ public class JobTests
         TopUp("0551000003", 103);
         app.Run("click ActivateThisPanelOnlyNS BalanceHistoryPanel", "click RequestBalanceHistory");
 
-        Assert.True(app.Until(() => Rows("PanelBalanceHolderNS").FirstOrDefault()?.GetComponent<BalanceHoetoyScript>().Amount.text == "103"));
-        Assert.Equal("PrefabBalanceRemoveNS(Clone)", Rows("PanelBalanceHolderNS")[0].name);
+        Assert.True(app.Until(() => app.Rows("PanelBalanceHolderNS").FirstOrDefault()?.GetComponent<BalanceHoetoyScript>().Amount.text == "103"));
+        Assert.Equal("PrefabBalanceRemoveNS(Clone)", app.Rows("PanelBalanceHolderNS")[0].name);
     }
 
     [Fact]
@@ -205,7 +199,7 @@ public class JobTests
         var id = SignUp();
         app.Login();
         app.Run("click ActivateThisPanelOnlyNS ClientsPanel", "click GetClientList");
-        Assert.True(app.Until(() => Rows("ClientHolderNS").Any(r => r.GetComponent<ClientPrefabScript>().buttonName.text.StartsWith("ID-" + id + "-"))));
+        Assert.True(app.Until(() => app.Rows("ClientHolderNS").Any(r => r.GetComponent<ClientPrefabScript>().buttonName.text.StartsWith("ID-" + id + "-"))));
 
         app.Run("press ID-" + id + "-");
 
@@ -232,7 +226,7 @@ public class JobTests
         app.Login();
         var before = app.Balance;
         app.Run("click ActivateThisPanelOnlyNS ElementServicePanel", "click GetServiceElement");
-        Assert.Equal(new[] { "Pubg", "FreeFire" }, Rows("ElementServicePanel").Select(r => r.GetComponent<ButtonNamingScript>().textMeshProUGUI.text));
+        Assert.Equal(new[] { "Pubg", "FreeFire" }, app.Rows("ElementServicePanel").Select(r => r.GetComponent<ButtonNamingScript>().textMeshProUGUI.text));
 
         app.Run("press Pubg", "press PUBG 60 UC");
         Assert.Equal("PUBG 60 UC", app.Text("Name"));
@@ -262,7 +256,7 @@ public class JobTests
     {
         Order("ElementServicePanel", "FreeFire", "Free Fire 100", "id-77");
         app.Run("click ActivateThisPanelOnlyNS ServiceHistoryPanel", "click GetServiceHistories");
-        Assert.True(app.Until(() => Rows("PendingHistoryPanelHolderNS").Length > 0));
+        Assert.True(app.Until(() => app.Rows("PendingHistoryPanelHolderNS").Length > 0));
 
         app.Run("press Free Fire 100  Pending");
 
@@ -277,7 +271,7 @@ public class JobTests
     {
         Order("ElementGoodPanel", "Steam", "Steam 20 USD", null);
         app.Run("click ActivateThisPanelOnlyNS GoodHistoryPanel", "click GetGooodHistories");
-        Assert.True(app.Until(() => Rows("GoodHistoryPanelHolderNS").Length > 0));
+        Assert.True(app.Until(() => app.Rows("GoodHistoryPanelHolderNS").Length > 0));
 
         app.Run("press Steam 20 USD");
 

@@ -21,11 +21,6 @@ public class RuleTests
         this.app = app;
     }
 
-    private string[] Rows(string holder)
-    {
-        return app.Host.Find(holder).transform.Cast<Transform>().Select(t => t.gameObject.name).ToArray();
-    }
-
     [Fact]
     public void OperatorFollowsTheNumbersPrefixAndLength()
     {
@@ -35,13 +30,13 @@ public class RuleTests
             app.Run("type ClientNumberInputField " + number);
             Assert.Equal(normal, UniversalScript.chosenOffer.name);
             Assert.Equal(number, UniversalScript.chosenOffer.targetNumber);
-            Assert.Equal(3, Rows("PanelOfferHolderNS").Length);
+            Assert.Equal(3, app.Rows("PanelOfferHolderNS").Length);
         }
         foreach (var number in new[] { "055123456", "05512345678", "0851234567" })
         {
             app.Run("type ClientNumberInputField " + number);
             Assert.Null(UniversalScript.chosenOffer);
-            Assert.Empty(Rows("PanelOfferHolderNS"));
+            Assert.Empty(app.Rows("PanelOfferHolderNS"));
             Assert.False(app.Host.Script.AmountInputfield.interactable);
         }
     }
@@ -74,11 +69,11 @@ public class RuleTests
     {
         var statuses = new[] { ReportStatusTool.Yes, ReportStatusTool.No, ReportStatusTool.Added, ReportStatusTool.Error, (ReportStatusTool)9 };
         new FlexyHistoriesResponse { repos = statuses.Select(s => new Repo { status = s }).ToList() }.Exeute();
-        Assert.Equal(new[] { "panelHistoryErrorNS(Clone)", "panelHistoryAddedNS(Clone)", "panelHistoryFailedNS(Clone)", "panelHistorySuucessNS(Clone)" }, Rows("panalhistoryNS"));
+        Assert.Equal(new[] { "panelHistoryErrorNS(Clone)", "panelHistoryAddedNS(Clone)", "panelHistoryFailedNS(Clone)", "panelHistorySuucessNS(Clone)" }, app.Rows("panalhistoryNS").Select(r => r.name));
 
         var kinds = new[] { BalanceOperationEnum.AddBalance, BalanceOperationEnum.RemoveBalance, BalanceOperationEnum.AddDebit, BalanceOperationEnum.RemoveDebit };
         new BalanceHistoriesResponse { bos = kinds.Select(k => new BalanceOperation { balanceOperationEnum = k }).ToList() }.Exeute();
-        Assert.Equal(new[] { "PrefabBalanceRemoveNS(Clone)", "PrefabBalanceAddNS(Clone)" }, Rows("PanelBalanceHolderNS"));
+        Assert.Equal(new[] { "PrefabBalanceRemoveNS(Clone)", "PrefabBalanceAddNS(Clone)" }, app.Rows("PanelBalanceHolderNS").Select(r => r.name));
     }
 
     [Fact]
@@ -98,7 +93,7 @@ public class RuleTests
         }
 
         UniversalScript.DisplayClientList(new List<SmallToSend> { new SmallToSend { ID = 9, FullName = "Nine", Balance = 1234567.5 } });
-        Assert.Equal("ID-9-Nine" + System.Environment.NewLine + "1 234 567.50DZD", app.Host.Find("ClientHolderNS").transform.Cast<Transform>().Single().GetComponent<ClientPrefabScript>().buttonName.text);
+        Assert.Equal("ID-9-Nine" + System.Environment.NewLine + "1 234 567.50DZD", app.Rows("ClientHolderNS").Single().GetComponent<ClientPrefabScript>().buttonName.text);
 
         app.Host.Script.ProductSetter(new ProductForSmallSaler { Name = "P", Price = 12345.5, Bonus = 1000 });
         Assert.Equal("Prix: 12 345.50 DZD", app.Text("Price"));

@@ -151,8 +151,6 @@ namespace UnityEngine
         public Transform parent { get; private set; }
         public Vector3 eulerAngles;
 
-        public int childCount => children.Count;
-
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
             parent?.children.Remove(this);
