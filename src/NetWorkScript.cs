@@ -70,7 +70,10 @@ public static class NetWorkScript
                 else
                 {
                     Debug.Log("session is nnnull");
-                    UniversalScript.Queue1.Enqueue(new LogOutRequestSmallSaler { });
+                    lock (UniversalScript.Qlock)
+                    {
+                        UniversalScript.Queue1.Enqueue(new LogOutRequestSmallSaler { });
+                    }
                 }
 
 
@@ -86,6 +89,7 @@ public static class NetWorkScript
                 Debug.Log("number of errors : " + i.ToString());
                 // Counts failed attempts across all calls; it is never reset.
                 i++;
+                _socket?.Close();
                 ConnectionError = true;
                 IsConnected = false;
                 Thread.Sleep(3000);
@@ -104,7 +108,7 @@ public static class NetWorkScript
     /// <summary>
     /// Runs on its own thread per complete message.
     /// </summary>
-    public static void TreatOrder(Object obj)
+    public static void TreatOrder(object obj)
     {
         try
         {
@@ -116,8 +120,9 @@ public static class NetWorkScript
             // call execute method
             cargo.Exeute();
         }
-        catch (Exception)
+        catch (Exception e)
         {
+            Debug.Log(e.ToString());
         }
     }
 
@@ -157,7 +162,7 @@ public static class NetWorkScript
             // copy the clean global buffer to the clean data holder
             Array.Copy(globalBuffer, data_received, received_numbers);
             // convert the data cleaned into a string
-            string msgReceived = System.Text.Encoding.ASCII.GetString(data_received);
+            string msgReceived = System.Text.Encoding.UTF8.GetString(data_received);
             if (String.IsNullOrEmpty(msgReceived))
             {
                 UniversalScript.DGR("data from server is null or empty");
@@ -263,7 +268,7 @@ public static class NetWorkScript
 
                 try
                 {
-                    _socket.Send(System.Text.Encoding.ASCII.GetBytes(s));
+                    _socket.Send(System.Text.Encoding.UTF8.GetBytes(s));
                 }
                 catch (Exception e)
                 {

@@ -25,8 +25,16 @@ public class OfferUpdate : GlobalNetWorkClass
 
         try
         {
-            // The catalogue is cached to disk first so a later start can send its version.
-            Serializer.SerialiseToFile(allOfferHolder,UniversalScript.VersionPath);
+            // The catalogue is cached to disk first so a later start can send its version; a
+            // failed write still lets the product lists below be rebuilt.
+            try
+            {
+                Serializer.SerialiseToFile(allOfferHolder,UniversalScript.VersionPath);
+            }
+            catch (Exception e)
+            {
+                Debug.Log(e.ToString());
+            }
             Debug.Log("Number of ProductForWholeSaller"+ productForSmallSalers.Count);
 
             // Lists are replaced, not appended to, so entries from an older version vanish.

@@ -16,8 +16,10 @@ public class Serializer
 		string text = Encoding.UTF8.GetString(arrBytes);
 		int separator = text.IndexOf('\n');
 		// Expects an assembly-qualified type name, a newline, then the XML; throws if the name
-		// cannot be resolved.
+		// cannot be resolved or, as in Cargo, names no GlobalNetWorkClass message.
 		Type type = Type.GetType(text.Substring(0, separator), true);
+		if (type.IsAbstract || !typeof(GlobalNetWorkClass).IsAssignableFrom(type))
+			throw new InvalidDataException("Unknown message type : " + type);
 		return DeSerialiseFromString(type, text.Substring(separator + 1));
 	}
 	///SERIALISE OBJECT TO BYTE[]

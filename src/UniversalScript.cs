@@ -788,8 +788,10 @@ public class UniversalScript : MonoBehaviour
 	public static void DGR(string mm)
 	{
 		var debugMessage = new DebugThreadsafe {Message = mm};
-		// Unlike every other access to Queue1, this enqueue does not take Qlock.
-		Queue1.Enqueue(debugMessage);
+		lock (Qlock)
+		{
+			Queue1.Enqueue(debugMessage);
+		}
 	}
 
 	public void GetServiceElement()
@@ -940,13 +942,15 @@ public class UniversalScript : MonoBehaviour
 
 	public void RequestProductFromServer()
 	{
+		// A good is ordered from its own panel, so its values are read there.
+		var orderPanel = chosenPrductForSmallSaler.GoodOrService == GoodOrService.Goods ? ProductOrderPanelForGood : ProductOrderPanel;
 		NetWorkScript.SendData(new RequestItemFromSmallSaler
 		{
 			ProductName = chosenPrductForSmallSaler.Name,
 			SessionInfo = UniversalScript.sessionInfo,
-			FirstValue = ProductOrderPanel.GetComponent<SetNamePriceBonus>().V1.text,
-			SecondValue = ProductOrderPanel.GetComponent<SetNamePriceBonus>().V2.text,
-			ThirdValue = ProductOrderPanel.GetComponent<SetNamePriceBonus>().V3.text
+			FirstValue = orderPanel.GetComponent<SetNamePriceBonus>().V1.text,
+			SecondValue = orderPanel.GetComponent<SetNamePriceBonus>().V2.text,
+			ThirdValue = orderPanel.GetComponent<SetNamePriceBonus>().V3.text
 		});
 	}
 

@@ -35,11 +35,7 @@ public class JobTests
     {
         app.Login();
         app.Run("click ActivateThisPanelOnlyNS " + panel, panel == "ElementServicePanel" ? "click GetServiceElement" : "click GetGoodElement", "press " + category, "press " + product);
-        if (value != null)
-        {
-            app.Run("type V1 " + value);
-        }
-        app.Expect(product + " ordered", "click RequestProductFromServer");
+        app.Expect(product + " ordered", "type V1 " + value, "click RequestProductFromServer");
     }
 
     [Fact]
@@ -269,7 +265,7 @@ public class JobTests
     [Fact]
     public void GoodsHistoryShowsAnOrdersValues()
     {
-        Order("ElementGoodPanel", "Steam", "Steam 20 USD", null);
+        Order("ElementGoodPanel", "Steam", "Steam 20 USD", "ref-9");
         app.Run("click ActivateThisPanelOnlyNS GoodHistoryPanel", "click GetGooodHistories");
         Assert.True(app.Until(() => app.Rows("GoodHistoryPanelHolderNS").Length > 0));
 
@@ -277,6 +273,7 @@ public class JobTests
 
         Assert.True(app.Shows("ProductHistoryPanelNS"));
         Assert.Equal("Steam 20 USD", app.Text("Name"));
+        Assert.Equal("ref-9", app.Text("inV1"));
         Assert.Equal("5000 DZD", app.Text("Price"));
     }
 

@@ -11,5 +11,6 @@ public class SerializerTests
 
         Assert.Equal("round trip", back.Message);
         Assert.Null(Serializer.ObjectToByteArray(null));
+        Assert.Throws<System.IO.InvalidDataException>(() => Serializer.ByteArrayToObject(Serializer.ObjectToByteArray(new Assets.Scripts.Operations.AllOfferHolder())));
     }
 }

@@ -150,7 +150,7 @@ public class StandInServer
             int read;
             while ((read = stream.Read(buffer, 0, buffer.Length)) > 0)
             {
-                text += Encoding.ASCII.GetString(buffer, 0, read);
+                text += Encoding.UTF8.GetString(buffer, 0, read);
                 int end;
                 while ((end = text.IndexOf("</Cargo>", StringComparison.Ordinal)) >= 0)
                 {
@@ -173,7 +173,7 @@ public class StandInServer
                     foreach (var reply in Answer(request))
                     {
                         Console.WriteLine(client.Client.RemoteEndPoint + " -> " + reply.GetType().Name);
-                        var bytes = Encoding.ASCII.GetBytes(Serializer.SerialiseToString(Cargo.GetInstance(reply)));
+                        var bytes = Encoding.UTF8.GetBytes(Serializer.SerialiseToString(Cargo.GetInstance(reply)));
                         stream.Write(bytes, 0, bytes.Length);
                     }
                 }
