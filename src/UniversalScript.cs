@@ -359,11 +359,11 @@ public class UniversalScript : MonoBehaviour
 	/// </summary>
 	public static void ActivateThisPanelOnly(GameObject panelTarget)
 	{
-		foreach (var VARIABLE in Panels)
+		foreach (var panel in Panels)
 		{
-			if (VARIABLE != panelTarget)
+			if (panel != panelTarget)
 			{
-				VARIABLE.SetActive(false);
+				panel.SetActive(false);
 			}
 			panelTarget.SetActive(true);
 		}
@@ -583,9 +583,9 @@ public class UniversalScript : MonoBehaviour
 	/// </summary>
 	public static void DisplayFlexyHistories(List<Repo> repos)
 	{
-		foreach (Transform VARIABLE in panalhistory.transform)
+		foreach (Transform child in panalhistory.transform)
 		{
-			Destroy(VARIABLE.gameObject);
+			Destroy(child.gameObject);
 		}
 		foreach (var repo in repos)
 		{
@@ -619,9 +619,9 @@ public class UniversalScript : MonoBehaviour
 
 	public static void DisplayClientList(List<SmallToSend> smalls)
 	{
-		foreach (Transform VARIABLE in ClientHolderStatic.transform)
+		foreach (Transform child in ClientHolderStatic.transform)
 		{
-			Destroy(VARIABLE.gameObject);
+			Destroy(child.gameObject);
 		}
 		foreach (var sm in smalls)
 		{
@@ -699,9 +699,9 @@ public class UniversalScript : MonoBehaviour
 	}
 	public static void DisplayOffers(List<Offer> offers)
 	{
-		foreach (Transform VARIABLE in PanelOfferHolder.transform)
+		foreach (Transform child in PanelOfferHolder.transform)
 		{
-			Destroy(VARIABLE.gameObject);
+			Destroy(child.gameObject);
 		}
 		foreach (var offer in offers)
 		{
@@ -743,9 +743,9 @@ public class UniversalScript : MonoBehaviour
 
 	public static void DisplayBalancceHistory(List<BalanceOperation> balanceOperations)
 	{
-		foreach (Transform VARIABLE in PanelBalanceHolder.transform)
+		foreach (Transform child in PanelBalanceHolder.transform)
 		{
-			Destroy(VARIABLE.gameObject);
+			Destroy(child.gameObject);
 		}
 		foreach (var balanceOperation in balanceOperations)
 		{
@@ -811,9 +811,9 @@ public class UniversalScript : MonoBehaviour
 			}
 		}
 
-		foreach (Transform VARIABLE in ElementServicePanel.transform)
+		foreach (Transform child in ElementServicePanel.transform)
 		{
-			Destroy(VARIABLE.gameObject);
+			Destroy(child.gameObject);
 		}
 
 		foreach (var os in categories)
@@ -828,9 +828,9 @@ public class UniversalScript : MonoBehaviour
 	public void GetServiceProductElement(Categories os)
 	{
 		ActivateThisPanelOnly(ProductServicePanel);
-		foreach (Transform VARIABLE in ProductServiceHolder.transform)
+		foreach (Transform child in ProductServiceHolder.transform)
 		{
-			Destroy(VARIABLE.gameObject);
+			Destroy(child.gameObject);
 		}
 
 		foreach (var ps in ServiceProducts)
@@ -860,9 +860,9 @@ public class UniversalScript : MonoBehaviour
 			}
 		}
 		Debug.Log("goods cat count " + categories.Count);
-		foreach (Transform VARIABLE in ElementGoodPanel.transform)
+		foreach (Transform child in ElementGoodPanel.transform)
 		{
-			Destroy(VARIABLE.gameObject);
+			Destroy(child.gameObject);
 		}
 
 		foreach (var os in categories)
@@ -877,9 +877,9 @@ public class UniversalScript : MonoBehaviour
 	public void GetGoodProductElement(Categories os)
 	{
 		ActivateThisPanelOnly(ProductGoodPanel);
-		foreach (Transform VARIABLE in ProductGoodHolder.transform)
+		foreach (Transform child in ProductGoodHolder.transform)
 		{
-			Destroy(VARIABLE.gameObject);
+			Destroy(child.gameObject);
 		}
 
 		foreach (var ps in GoodProducts)
@@ -963,9 +963,9 @@ public class UniversalScript : MonoBehaviour
 	}
 	public static void DisplayPendingServiceHistory(List<PendingService> pendings)
 	{
-		foreach (Transform VARIABLE in PendingHistoryPanelHolderStatic.transform)
+		foreach (Transform child in PendingHistoryPanelHolderStatic.transform)
 		{
-			Destroy(VARIABLE.gameObject);
+			Destroy(child.gameObject);
 		}
 
 		foreach (var pending in pendings)
@@ -995,9 +995,9 @@ public class UniversalScript : MonoBehaviour
 
 	public static void DisplayGoodServiceHistory(List<ItemReport> itemReports)
 	{
-		foreach (Transform VARIABLE in GoodHistoryPanelHolderStatic.transform)
+		foreach (Transform child in GoodHistoryPanelHolderStatic.transform)
 		{
-			Destroy(VARIABLE.gameObject);
+			Destroy(child.gameObject);
 		}
 
 		foreach (var itemReport in itemReports)
