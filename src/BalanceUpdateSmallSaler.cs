@@ -15,12 +15,12 @@ public class BalanceUpdateSmallSaler : GlobalNetWorkClass
         // Both values use a space as group separator, e.g. 1500 becomes "1 500.00 DZD".
         NumberFormatInfo nfi = new NumberFormatInfo();
         nfi.NumberGroupSeparator = " ";            // To display as 1 000 000
-        String myVal = this.Balance.ToString("n", nfi);
+        String balanceText = this.Balance.ToString("n", nfi);
         
         NumberFormatInfo nfi1 = new NumberFormatInfo();
         nfi1.NumberGroupSeparator = " ";            // To display as 1 000 000
-        String myVal1 = Bonus.ToString("n", nfi1);
-        UniversalScript.DisplayBalance(myVal+" DZD",myVal1+ " DZD");
+        String bonusText = Bonus.ToString("n", nfi1);
+        UniversalScript.DisplayBalance(balanceText+" DZD",bonusText+ " DZD");
         
          }
 }

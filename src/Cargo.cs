@@ -46,11 +46,11 @@ public class Cargo
             }
             GlobalNetWorkClass res = (GlobalNetWorkClass)Serializer.DeSerialiseFromString(cargoType, this.CargoContent);
             UnityEngine.Debug.Log("Data in : " + res.ToString());
-            // Queue1 is shared with the reader on the main thread, so adding must hold Qlock.
+            // MessageQueue is shared with the reader on the main thread, so adding must hold Qlock.
             lock (UniversalScript.Qlock)
             {
 
-                UniversalScript.Queue1.Enqueue(res);
+                UniversalScript.MessageQueue.Enqueue(res);
             }
             
         }

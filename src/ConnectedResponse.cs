@@ -16,14 +16,14 @@ public class ConnectedResponse : GlobalNetWorkClass
         UniversalScript.SetclientID(UniversalScript.sessionInfo.Id);
         // now check version of offers
 
-        Debug.Log("current version " + UniversalScript.AllOfferHolder1.Version + " checking new offer version... ");
+        Debug.Log("current version " + UniversalScript.OfferHolder.Version + " checking new offer version... ");
         // Sends the cached offer version so the server can answer with an OfferUpdate when it is
         // older.
         NetWorkScript.SendData(new OfferUpdateRequest
         {
 
             SessionInfo = UniversalScript.sessionInfo,
-            Version = UniversalScript.AllOfferHolder1.Version
+            Version = UniversalScript.OfferHolder.Version
 
 
         });

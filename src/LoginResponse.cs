@@ -24,7 +24,7 @@ public class LoginResponse : GlobalNetWorkClass
         {
 
             SessionInfo = UniversalScript.sessionInfo,
-            Version = UniversalScript.AllOfferHolder1.Version
+            Version = UniversalScript.OfferHolder.Version
 
 
         });

@@ -24,7 +24,7 @@ public static class NetWorkScript
 
     public static string ServerIP = "192.168.1.7";
     public static int Port = 64123;
-    public static int i = 0;
+    public static int ConnectErrorCount = 0;
     /// <summary>
     /// Receives are read in chunks of at most 1024 bytes, so one message may span several
     /// callbacks.
@@ -33,7 +33,7 @@ public static class NetWorkScript
     public static string message = string.Empty;
     
     public static bool KeepConnectionAlive = true;
-    public static AutoResetEvent AutoResetEvent1 = new AutoResetEvent(false);
+    public static AutoResetEvent PingReplyEvent = new AutoResetEvent(false);
     
     /// <summary>
     /// Retries every 3 seconds until a connect succeeds or KeepConnectionAlive turns false.
@@ -72,7 +72,7 @@ public static class NetWorkScript
                     Debug.Log("session is nnnull");
                     lock (UniversalScript.Qlock)
                     {
-                        UniversalScript.Queue1.Enqueue(new LogOutRequestSmallSaler { });
+                        UniversalScript.MessageQueue.Enqueue(new LogOutRequestSmallSaler { });
                     }
                 }
 
@@ -86,9 +86,9 @@ public static class NetWorkScript
                
                
 
-                Debug.Log("number of errors : " + i.ToString());
+                Debug.Log("number of errors : " + ConnectErrorCount.ToString());
                 // Counts failed attempts across all calls; it is never reset.
-                i++;
+                ConnectErrorCount++;
                 _socket?.Close();
                 ConnectionError = true;
                 IsConnected = false;
@@ -144,7 +144,7 @@ public static class NetWorkScript
 
             Debug.Log(e.ToString());
             // if there is exception it means that socket is closed most probably so time to 
-            UniversalScript.AutoResetEvent1.Set();
+            UniversalScript.ReconnectEvent.Set();
         }
     }
 
@@ -251,9 +251,9 @@ public static class NetWorkScript
 
     }
 
-    static void SendDataInnewThread(object networkInterfac1)
+    static void SendDataInnewThread(object obj)
     {
-        GlobalNetWorkClass networkInterface = (GlobalNetWorkClass)networkInterfac1;
+        GlobalNetWorkClass networkInterface = (GlobalNetWorkClass)obj;
         try
         {
             // now work with copies not global one
@@ -305,7 +305,7 @@ public static class NetWorkScript
             {
                 FireDisconected = false;
                 // fire auto reset event 1
-                UniversalScript.AutoResetEvent1.Set();
+                UniversalScript.ReconnectEvent.Set();
                 // return from this thread 
                 return;
 
@@ -318,7 +318,7 @@ public static class NetWorkScript
                 SendData(new PingToServer { });
                 UniversalScript.DGR("waiting 10000 to send ping to server");
                 // wait for ping 
-                AutoResetEvent1.WaitOne(3000);
+                PingReplyEvent.WaitOne(3000);
 
 
             }
@@ -335,7 +335,7 @@ public static class NetWorkScript
               
                 // shoudl fire it beacuse server doesnt respond
                 UniversalScript.DGR("NetWorkScript  : auto reset event 1 will trigger");
-                UniversalScript.AutoResetEvent1.Set();
+                UniversalScript.ReconnectEvent.Set();
                 IsConnected = false;
                 return;
        

@@ -14,8 +14,8 @@ using UnityEngine.UI;
 
 public class UniversalScript : MonoBehaviour
 {
-	public static AutoResetEvent AutoResetEvent1 = new AutoResetEvent(false);
-	public static AllOfferHolder AllOfferHolder1;
+	public static AutoResetEvent ReconnectEvent = new AutoResetEvent(false);
+	public static AllOfferHolder OfferHolder;
 
 	public static string pathLoginData;
 
@@ -67,7 +67,7 @@ public class UniversalScript : MonoBehaviour
 	}
 
 	public static object Qlock;
-	public static Queue<GlobalNetWorkClass> Queue1;
+	public static Queue<GlobalNetWorkClass> MessageQueue;
 
 	void Start()
 	{
@@ -77,7 +77,7 @@ public class UniversalScript : MonoBehaviour
 		pathLoginData = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\LoginDataSmallSaler.txt";
 		VersionPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\OfferVersionSmall.xml";
 
-		Queue1 = new Queue<GlobalNetWorkClass>();
+		MessageQueue = new Queue<GlobalNetWorkClass>();
 		
 		
 		if (!File.Exists(pathLoginData))
@@ -90,7 +90,7 @@ public class UniversalScript : MonoBehaviour
 		{
 			// Unlike the error path below, productForSmallSalers is left null here, so anything
 			// that reads it before an update arrives must allow for null.
-			AllOfferHolder1 = new AllOfferHolder
+			OfferHolder = new AllOfferHolder
 			{
 				NonStaticOffers = new List<Offer>(),
 				offers = new List<Offer>(),
@@ -102,23 +102,23 @@ public class UniversalScript : MonoBehaviour
 			Debug.Log("offer file found");
 			try
 			{
-				AllOfferHolder1 = (AllOfferHolder)Serializer.DeSerialiseFromfile(typeof(AllOfferHolder), VersionPath);
+				OfferHolder = (AllOfferHolder)Serializer.DeSerialiseFromfile(typeof(AllOfferHolder), VersionPath);
 				// The cached offers are replayed through the same queue the server uses, so the
 				// operator offer lists are filled on the first Update, before any server reply.
 				var newOffer = new OfferUpdate
 				{
-					offers = AllOfferHolder1.offers,
-					NonStaticOffers = AllOfferHolder1.NonStaticOffers,
-					productForSmallSalers = AllOfferHolder1.productForSmallSalers,
-					Version = AllOfferHolder1.Version
+					offers = OfferHolder.offers,
+					NonStaticOffers = OfferHolder.NonStaticOffers,
+					productForSmallSalers = OfferHolder.productForSmallSalers,
+					Version = OfferHolder.Version
 				};
-				Queue1.Enqueue(newOffer);
-				Debug.Log("offer version " + AllOfferHolder1.Version);
+				MessageQueue.Enqueue(newOffer);
+				Debug.Log("offer version " + OfferHolder.Version);
 			}
 			catch (Exception)
 			{
-				Debug.Log("error from AllOfferHolder1 deserialization");
-				AllOfferHolder1 = new AllOfferHolder
+				Debug.Log("error from OfferHolder deserialization");
+				OfferHolder = new AllOfferHolder
 				{
 					NonStaticOffers = new List<Offer>(),
 					offers = new List<Offer>(),
@@ -129,12 +129,12 @@ public class UniversalScript : MonoBehaviour
 				// makes the server send the full offer list again.
 				var newOffer = new OfferUpdate
 				{
-					offers = AllOfferHolder1.offers,
-					NonStaticOffers = AllOfferHolder1.NonStaticOffers,
-					productForSmallSalers = AllOfferHolder1.productForSmallSalers,
-					Version = AllOfferHolder1.Version
+					offers = OfferHolder.offers,
+					NonStaticOffers = OfferHolder.NonStaticOffers,
+					productForSmallSalers = OfferHolder.productForSmallSalers,
+					Version = OfferHolder.Version
 				};
-				Queue1.Enqueue(newOffer);
+				MessageQueue.Enqueue(newOffer);
 			}
 		}
 
@@ -144,7 +144,7 @@ public class UniversalScript : MonoBehaviour
 			Debug.Log("sesion  info found");
 		}
 
-		// Qlock is created only after Queue1 has received the cached offers, so anything that
+		// Qlock is created only after MessageQueue has received the cached offers, so anything that
 		// locks on it before Start reaches this point finds it null.
 		Qlock = new object();
 
@@ -205,7 +205,7 @@ public class UniversalScript : MonoBehaviour
 		
 		
 		// Networking runs on a separate thread because Connect and ReceiveData block; results
-		// reach the UI only through Queue1, since Unity objects may be touched only from the main
+		// reach the UI only through MessageQueue, since Unity objects may be touched only from the main
 		// thread.
 		var thread = new Thread(ConnectToserver);
 		thread.Start();
@@ -220,10 +220,10 @@ public class UniversalScript : MonoBehaviour
 			NetWorkScript.Connect();
 			NetWorkScript.ReceiveData();
 			NetWorkScript.DisconectIfConnetionLostp();
-			Debug.Log("AutoResetEvent1 wait one");
-			// Blocks until another thread sets AutoResetEvent1, then waits three seconds before
+			Debug.Log("ReconnectEvent wait one");
+			// Blocks until another thread sets ReconnectEvent, then waits three seconds before
 			// reconnecting; without the Set call this loop never retries.
-			AutoResetEvent1.WaitOne();
+			ReconnectEvent.WaitOne();
 			Debug.Log("event set sleepig 300");
 			Thread.Sleep(3000);
 		}
@@ -245,12 +245,12 @@ public class UniversalScript : MonoBehaviour
 		// several frames at the 10 fps target.
 		lock (Qlock)
 		{
-			if (Queue1.Count >= 1)
+			if (MessageQueue.Count >= 1)
 			{
-				var newLog = Queue1.Dequeue();
-				if (newLog != null)
+				var message = MessageQueue.Dequeue();
+				if (message != null)
 				{
-					newLog.Exeute();
+					message.Exeute();
 				}
 			}
 		}
@@ -785,12 +785,12 @@ public class UniversalScript : MonoBehaviour
 		Debug.Log(message);
 	}
 
-	public static void DGR(string mm)
+	public static void DGR(string message)
 	{
-		var debugMessage = new DebugThreadsafe {Message = mm};
+		var debugMessage = new DebugThreadsafe {Message = message};
 		lock (Qlock)
 		{
-			Queue1.Enqueue(debugMessage);
+			MessageQueue.Enqueue(debugMessage);
 		}
 	}
 

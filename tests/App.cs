@@ -107,7 +107,7 @@ public class App : IDisposable
             Host.Frame();
             lock (UniversalScript.Qlock)
             {
-                quiet = UniversalScript.Queue1.Count > 0 ? 0 : quiet;
+                quiet = UniversalScript.MessageQueue.Count > 0 ? 0 : quiet;
             }
         }
     }
@@ -127,7 +127,7 @@ public class App : IDisposable
     public void Dispose()
     {
         NetWorkScript.KeepConnectionAlive = false;
-        UniversalScript.AutoResetEvent1.Set();
+        UniversalScript.ReconnectEvent.Set();
         NetWorkScript._socket?.Close();
         Server.Stop();
     }

@@ -23,7 +23,7 @@ public class CargoTests
 
         lock (UniversalScript.Qlock)
         {
-            var queued = UniversalScript.Queue1.ToArray().OfType<DebugThreadsafe>().Select(m => m.Message).Where(m => m.StartsWith("cargo "));
+            var queued = UniversalScript.MessageQueue.ToArray().OfType<DebugThreadsafe>().Select(m => m.Message).Where(m => m.StartsWith("cargo "));
             Assert.Equal(new[] { "cargo DebugThreadsafe" }, queued);
         }
     }
