@@ -16,10 +16,7 @@ public class BalanceUpdateSmallSaler : GlobalNetWorkClass
         NumberFormatInfo nfi = new NumberFormatInfo();
         nfi.NumberGroupSeparator = " ";            // To display as 1 000 000
         String balanceText = this.Balance.ToString("n", nfi);
-        
-        NumberFormatInfo nfi1 = new NumberFormatInfo();
-        nfi1.NumberGroupSeparator = " ";            // To display as 1 000 000
-        String bonusText = Bonus.ToString("n", nfi1);
+        String bonusText = Bonus.ToString("n", nfi);
         UniversalScript.DisplayBalance(balanceText+" DZD",bonusText+ " DZD");
         
          }

@@ -188,11 +188,9 @@ public static class NetWorkScript
                         // remove th eorder being send to be applied 
                         message = message.Substring(message.IndexOf("</Cargo>") + "</Cargo>".Length);
                         // apply the order
-                        ParameterizedThreadStart parameterizedThread = new ParameterizedThreadStart(TreatOrder);
                         // Each message gets its own thread, so handling order between messages is
                         // not guaranteed.
-                        Thread thread1 = new Thread(parameterizedThread);
-                        thread1.Start(s);
+                        new Thread(TreatOrder).Start(s);
 
                     }
                     catch (Exception e)
@@ -245,9 +243,7 @@ public static class NetWorkScript
     /// </summary>
     public static void SendData(GlobalNetWorkClass networkInterface)
     {
-        ParameterizedThreadStart parameterizedThread = new ParameterizedThreadStart(SendDataInnewThread);
-        Thread thread1= new Thread(parameterizedThread);
-        thread1.Start(networkInterface);
+        new Thread(SendDataInnewThread).Start(networkInterface);
 
     }
 
@@ -354,9 +350,7 @@ public static class NetWorkScript
     /// </summary>
     public static void DisconectIfConnetionLostp()
     {
-        ThreadStart threadstart = new ThreadStart(DisconectIfConnetionLost);
-        Thread td = new Thread(threadstart);
-        td.Start();
+        new Thread(DisconectIfConnetionLost).Start();
 
 
 

@@ -44,16 +44,14 @@ public class UniversalScript : MonoBehaviour
 			// read the file again; a null result means the user is not logged in.
 			if (_sessionInfo == null)
 			{
-				SessionInfo result;
 				try
 				{
-					result = (_sessionInfo = (SessionInfo)Serializer.DeSerialiseFromfile(typeof(SessionInfo), pathLoginData));
+					return _sessionInfo = (SessionInfo)Serializer.DeSerialiseFromfile(typeof(SessionInfo), pathLoginData);
 				}
 				catch (Exception)
 				{
-					result = null;
+					return null;
 				}
-				return result;
 			}
 			return _sessionInfo;
 		}
