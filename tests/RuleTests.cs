@@ -9,7 +9,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules and error paths the jobs rest on.
+/// The rules and error paths the features rest on.
 /// </summary>
 [Collection("app")]
 public class RuleTests

@@ -4,15 +4,15 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// One test a job of the app, run through the example's scene and the server stand-in.
+/// One test for each thing the app does, run through the example's scene and the server stand-in.
 /// </summary>
 [Collection("app")]
-public class JobTests
+public class FeatureTests
 {
     private static int signUps;
     private readonly App app;
 
-    public JobTests(App app)
+    public FeatureTests(App app)
     {
         this.app = app;
     }
