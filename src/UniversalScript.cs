@@ -814,16 +814,16 @@ public class UniversalScript : MonoBehaviour
 			Destroy(child.gameObject);
 		}
 
-		foreach (var os in categories)
+		foreach (var category in categories)
 		{
 			var instance = Instantiate(ServiceElementButtonNS);
-			instance.GetComponent<ButtonNamingScript>().ApplyInfo(os.ToString());
+			instance.GetComponent<ButtonNamingScript>().ApplyInfo(category.ToString());
 			instance.transform.SetParent(ElementServicePanel.transform, false);
-			instance.GetComponent<Button>().onClick.AddListener(() => GetServiceProductElement(os));
+			instance.GetComponent<Button>().onClick.AddListener(() => GetServiceProductElement(category));
 		}
 	}
 
-	public void GetServiceProductElement(Categories os)
+	public void GetServiceProductElement(Categories category)
 	{
 		ActivateThisPanelOnly(ProductServicePanel);
 		foreach (Transform child in ProductServiceHolder.transform)
@@ -833,7 +833,7 @@ public class UniversalScript : MonoBehaviour
 
 		foreach (var ps in ServiceProducts)
 		{
-			if (ps.Categories == os)
+			if (ps.Categories == category)
 			{
 				var instance = Instantiate(ServiceElementButtonNS);
 				instance.GetComponent<ButtonNamingScript>().ApplyInfo(ps.Name);
@@ -863,16 +863,16 @@ public class UniversalScript : MonoBehaviour
 			Destroy(child.gameObject);
 		}
 
-		foreach (var os in categories)
+		foreach (var category in categories)
 		{
 			var instance = Instantiate(ServiceElementButtonNS);
-			instance.GetComponent<ButtonNamingScript>().ApplyInfo(os.ToString());
+			instance.GetComponent<ButtonNamingScript>().ApplyInfo(category.ToString());
 			instance.transform.SetParent(ElementGoodPanel.transform, false);
-			instance.GetComponent<Button>().onClick.AddListener(() => GetGoodProductElement(os));
+			instance.GetComponent<Button>().onClick.AddListener(() => GetGoodProductElement(category));
 		}
 	}
 
-	public void GetGoodProductElement(Categories os)
+	public void GetGoodProductElement(Categories category)
 	{
 		ActivateThisPanelOnly(ProductGoodPanel);
 		foreach (Transform child in ProductGoodHolder.transform)
@@ -882,7 +882,7 @@ public class UniversalScript : MonoBehaviour
 
 		foreach (var ps in GoodProducts)
 		{
-			if (ps.Categories == os)
+			if (ps.Categories == category)
 			{
 				var instance = Instantiate(ServiceElementButtonNS);
 				instance.GetComponent<ButtonNamingScript>().ApplyInfo(ps.Name);
