@@ -39,7 +39,7 @@ public class Cargo
             Type cargoType = Type.GetType(this.TypeOfCargo);
             // Rejects unknown names and anything not derived from GlobalNetWorkClass before
             // deserialising.
-            if (cargoType == null || cargoType.IsAbstract || !typeof(GlobalNetWorkClass).IsAssignableFrom(cargoType))
+            if (cargoType == null || !Serializer.IsMessageType(cargoType))
             {
                 UnityEngine.Debug.Log("Unknown cargo type : " + this.TypeOfCargo);
                 return;

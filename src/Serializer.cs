@@ -16,11 +16,19 @@ public class Serializer
 		string text = Encoding.UTF8.GetString(arrBytes);
 		int separator = text.IndexOf('\n');
 		// Expects an assembly-qualified type name, a newline, then the XML; throws if the name
-		// cannot be resolved or, as in Cargo, names no GlobalNetWorkClass message.
+		// cannot be resolved or names no message type.
 		Type type = Type.GetType(text.Substring(0, separator), true);
-		if (type.IsAbstract || !typeof(GlobalNetWorkClass).IsAssignableFrom(type))
+		if (!IsMessageType(type))
 			throw new InvalidDataException("Unknown message type : " + type);
 		return DeSerialiseFromString(type, text.Substring(separator + 1));
+	}
+
+	/// <summary>
+	/// Only a concrete GlobalNetWorkClass may be read from the wire.
+	/// </summary>
+	public static bool IsMessageType(Type type)
+	{
+		return !type.IsAbstract && typeof(GlobalNetWorkClass).IsAssignableFrom(type);
 	}
 	///SERIALISE OBJECT TO BYTE[]
 	public static byte[] ObjectToByteArray(object obj)
